@@ -2,7 +2,7 @@ using Xunit;
 
 public class ShadowTests {
 	//Visibility of the top, right, top corner, other corner and bottom shadows, as 0 and 1
-	private static string Shadows(WallController wall) {
+	internal static string Shadows(WallController wall) {
 		return "" + wall.topShadowVis + wall.rightShadowVis + wall.cornerShadowAVis + wall.cornerShadowBVis + wall.bottomShadowVis;
 	}
 

@@ -27,8 +27,8 @@ namespace UnityEngine {
 			//every field of a copied component that held a part of the original at the copy of that part
 			Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
 			GameObject copy = Copy((GameObject) original, null, copies);
-			foreach (Object made in copies.Values) {
-				for (Type type = made.GetType(); made is not Transform && type != typeof(Component); type = type.BaseType) {
+			foreach (Component made in copies.Values.OfType<Component>()) {
+				for (Type type = made.GetType(); type != typeof(Transform) && type != typeof(Component); type = type.BaseType) {
 					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 						if (field.GetValue(made) is Object part && copies.TryGetValue(part, out Object twin)) {
 							field.SetValue(made, twin);
