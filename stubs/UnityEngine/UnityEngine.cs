@@ -169,7 +169,7 @@ namespace UnityEngine {
 
 	public static class Physics2D {
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) {
-			return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && new Vector2(c.transform.position.x - point.x, c.transform.position.y - point.y).magnitude <= radius).ToArray();
+			return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && ((Vector2) (c.transform.position - point)).magnitude <= radius).ToArray();
 		}
 
 		public static void Simulate(float step) {
