@@ -2,6 +2,7 @@
 //feeds keyboard input from typed commands and prints the board as text. Blank sprites stand for the art.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -81,10 +82,10 @@ public static class Example {
 	}
 
 	private static LevelData Level(string name, params string[] rows) {
-		//A level of 32 x 23 tiles from short rows of tile codes; tiles past a row's end are E
+		//A level as wide as its longest row and as tall as its rows; tiles past a row's end are E
 		LevelData level = new GameObject(name).AddComponent<LevelData>();
-		level.hTiles = 32;
-		level.vTiles = 23;
+		level.hTiles = rows.Max(row => row.Length);
+		level.vTiles = rows.Length;
 		level.switchTargets = new List<LevelData>();
 		level.tileList = new List<string>();
 		for (int i = 0; i < level.hTiles * level.vTiles; i++) {

@@ -61,7 +61,7 @@ public class JobTests {
 		Assert.Equal("#...###....#....................", rows[1]);
 		Assert.Equal("#.S...S....#....................", rows[2]);
 		Example.Command("fire");
-		Assert.Equal(before, Tiles());
+		Assert.Equal(before, Tiles());		//The first target is 11 x 2 tiles, smaller than the board
 		Example.Command("fire");
 		Assert.Equal(laid, Tiles());
 		Example.Command("up 30");

@@ -14,8 +14,8 @@ public class SwitchController : MonoBehaviour {
 		SpriteRenderer sprite = renderer as SpriteRenderer;
 		if (!triggered) {
 			if (activeState == null) {															//If the active state hasn't been set before, initialize the two TransitionDatas
-				activeState = new TransitionData[targetData.hTiles, targetData.vTiles];			//The active state holds what the level should look like when we're switched
-				restoreState = new TransitionData[targetData.hTiles, targetData.vTiles];		//If the switch is a on/off switch, it needs data to revert back
+				activeState = new TransitionData[levelManager.xTile, levelManager.yTile];			//The active state holds what the level should look like when we're switched
+				restoreState = new TransitionData[levelManager.xTile, levelManager.yTile];		//If the switch is a on/off switch, it needs data to revert back
 				levelManager.InitializeData(targetData, activeState, restoreState);				
 			} else {
 				levelManager.SetState(activeState);												//Update the level to the state set by targetData
