@@ -68,14 +68,14 @@ public class LevelManager : MonoBehaviour { //Manages the level state, data, and
 				WallController curTile =  baseTiles[i,j].GetComponent<WallController>();
 				if (curTile.raised) {
 					bool up = false;
-					bool left = false;
 					bool topCorner = false;
+					bool right = false;
 					bool bottomCorner = false;
 					bool bottom = false;
 					if (i < xTile - 1) {
-						topCorner = baseTiles[i + 1,j].GetComponent<WallController>().raised;
+						right = baseTiles[i + 1,j].GetComponent<WallController>().raised;
 						if (j > 0) {
-							left = baseTiles[i + 1,j - 1].GetComponent<WallController>().raised;
+							topCorner = baseTiles[i + 1,j - 1].GetComponent<WallController>().raised;
 						}
 						if (j < yTile - 1) {
 							bottomCorner = baseTiles[i + 1,j + 1].GetComponent<WallController>().raised;
@@ -87,7 +87,7 @@ public class LevelManager : MonoBehaviour { //Manages the level state, data, and
 					if (j < yTile - 1) {
 						bottom = baseTiles[i, j + 1].GetComponent<WallController>().raised;
 					}
-					curTile.SetShadow(up, left, topCorner, bottomCorner, bottom);
+					curTile.SetShadow(up, topCorner, right, bottomCorner, bottom);
 				} else {
 					curTile.ClearShadows();
 				}
