@@ -163,15 +163,15 @@ public class LevelManager : MonoBehaviour { //Manages the level state, data, and
 					//...create a switch, place it's position in the box
 					//A future optimization could be to create and pool an arbitrary number of switch/wall/floor tile prefabs, but because we have so few objects
 					//and that they are only instantiated once, I would guess it'll still run fine.
-					GameObject temp = Instantiate(switchPrefab) as GameObject;
-					temp.transform.position = topLeft + new Vector2(gridPosition.x * boxSize + 5.12f/32,gridPosition.y * boxSize - 5.12f/16);
-					temp.transform.parent = folder.transform;
-					temp.GetComponent<SwitchController>().levelManager = this;
-					temp.renderer.sortingOrder = ty * 2 + 1;									//Switches are always rendered on top, unlike tiles
+					GameObject newSwitch = Instantiate(switchPrefab) as GameObject;
+					newSwitch.transform.position = topLeft + new Vector2(gridPosition.x * boxSize + 5.12f/32,gridPosition.y * boxSize - 5.12f/16);
+					newSwitch.transform.parent = folder.transform;
+					newSwitch.GetComponent<SwitchController>().levelManager = this;
+					newSwitch.renderer.sortingOrder = ty * 2 + 1;									//Switches are always rendered on top, unlike tiles
 					//Associate switches with targets in the order they appear(reasoning: it would be a nightmare to figure out which switch goes to which level, and if the 
 					//order is changed it becomes a nightmare to debug, so it's much safer to default to the order they appear.)
 					if (switchIndex < targetData.switchTargets.Count) {
-						temp.GetComponent<SwitchController>().targetData = targetData.switchTargets[switchIndex];
+						newSwitch.GetComponent<SwitchController>().targetData = targetData.switchTargets[switchIndex];
 						switchIndex ++;
 					}
 					restoreData.baseActive = baseTiles[tx,ty].GetComponent<WallController>().raised;
@@ -180,10 +180,10 @@ public class LevelManager : MonoBehaviour { //Manages the level state, data, and
 					baseTiles[tx,ty].GetComponent<WallController>().SetRaised(false);			//Though possible to place a switch on a raised tile, it's not intended
 					activeData.baseActive = false;				
 					
-					activeData.worldObject = temp;
+					activeData.worldObject = newSwitch;
 					activeData.worldObjectActive = true;
 					
-					worldGrid[tx,ty] = temp;
+					worldGrid[tx,ty] = newSwitch;
 					initialized = true;
 					break;
 			}
