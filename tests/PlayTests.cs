@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-//Each job through the example's scene and frame loop
-public class JobTests {
+//What the game does, played through the example's scene and frame loop
+public class PlayTests {
 	private static string[] Rows() {
 		return Example.Board().Split('\n');
 	}
