@@ -1,4 +1,4 @@
-//The start: plays the Unity engine's part for the game in src/Assets. It builds the scene in code, runs the frame loop,
+//A console example that plays the Unity engine's part for the game in src/Assets. It builds the scene in code, runs the frame loop,
 //feeds keyboard input from typed commands and prints the board as text. Blank sprites stand for the art.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 //A plain stand-in for the part of the Unity engine's API that src/Assets calls; it is not the engine.
-//It holds only those members, plus the little state the start (example/) needs to play the engine's part:
+//It holds only those members, plus the little state the console example (example/) needs to play the engine's part:
 //the scene list, the time and input of each frame, and what Application was asked for.
 //Positions ignore rotation and scale; physics moves bodies by their forces, with no collision response and no drag.
 using System;
@@ -258,14 +258,14 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float deltaTime;			//Set by the start each frame
+		public static float deltaTime;			//Set by the example each frame
 		public static float timeSinceLevelLoad;
 	}
 
 	public enum KeyCode { R, Escape }
 
 	public static class Input {
-		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();	//Held axes, set by the start
+		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();	//Held axes, set by the example
 		public static readonly HashSet<string> buttonsDown = new HashSet<string>();					//Buttons and keys pressed this frame
 		public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
@@ -284,7 +284,7 @@ namespace UnityEngine {
 
 	public static class Application {
 		public static int loadedLevel;
-		public static int levelAsked = -1;		//The level LoadLevel asked for, which the start loads at the end of the frame
+		public static int levelAsked = -1;		//The level LoadLevel asked for, which the example loads at the end of the frame
 		public static bool quitAsked;
 
 		public static void LoadLevel(int index) {
